@@ -38,15 +38,15 @@ namespace DORVIFEN
                     {
                         foreach (var entry in arc.Entries)
                         {
-                            string filename =  entry.FullName.Replace('/', '\\');
-                            FileInfo fi = new FileInfo(unzipDirectory + @"\" + filename);
+                            string filename =  entry.FullName.Replace('/', Path.DirectorySeparatorChar);
+                            FileInfo fi = new FileInfo(unzipDirectory + Path.DirectorySeparatorChar + filename);
                             if (fi.Exists)
                             {
                                 // Entries whose path resolves outside the target folder (such as
                                 // through "..") are skipped and never deleted. Trimming and
-                                // re-adding the backslash means a sibling folder sharing the
+                                // re-adding the directory separator means a sibling folder sharing the
                                 // prefix does not match.
-                                string rootPath = Path.GetFullPath(unzipDirectory + @"\").TrimEnd('\\') + @"\";
+                                string rootPath = Path.GetFullPath(unzipDirectory + Path.DirectorySeparatorChar).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
                                 if (!fi.FullName.StartsWith(rootPath, StringComparison.OrdinalIgnoreCase))
                                 {
                                     continue;
