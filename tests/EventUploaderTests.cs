@@ -137,11 +137,37 @@ namespace Tests
             WriteIssuedUploaderConfig();
             File.WriteAllText(Path.Combine(pool, "a.json"), "not json");
             File.WriteAllText(Path.Combine(pool, "b.json"), "{\"event\":\"b\"}");
+            // The parser's message quotes the stray brace; logging it must not fail.
+            File.WriteAllText(Path.Combine(pool, "c.json"), "{{\"event\":\"c\"}");
 
             Assert.Equal(192, Upload());
             Assert.True(File.Exists(Path.Combine(pool, "a.json")));
+            Assert.True(File.Exists(Path.Combine(pool, "c.json")));
             Assert.False(File.Exists(Path.Combine(pool, "b.json")));
             Assert.Single(File.ReadAllLines(Received));
+        }
+
+        [Theory]
+        [InlineData("Critical")]
+        [InlineData("All")]
+        [InlineData("Off")]
+        public void ExceptionLogLevelIsHonouredUnderLogLevelAll(string exceptionLogLevel)
+        {
+            var bin = Path.Combine(dir, "bin");
+            Directory.CreateDirectory(bin);
+            foreach (var name in new[] { "EventUploader.exe", "DynamicJson.dll", "Newtonsoft.Json.dll" })
+            {
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, name), Path.Combine(bin, name));
+            }
+            File.WriteAllText(Path.Combine(bin, "EventUploader.exe.config"),
+                File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "EventUploader.exe.config"))
+                    .Replace("<value>Information</value>", "<value>All</value>")
+                    .Replace("<value>Error</value>", "<value>" + exceptionLogLevel + "</value>"));
+            File.WriteAllText(Path.Combine(dir, "AgentConfig.dat"), "not base64!");
+
+            Assert.Equal(33, Programs.Run(Path.Combine(bin, "EventUploader.exe"), dir, out var output, "--poolpath", "pool"));
+            Assert.Contains("[ERROR]", output);
+            Assert.Equal(exceptionLogLevel != "Off", output.Contains("(System.FormatException)"));
         }
 
         [Theory]

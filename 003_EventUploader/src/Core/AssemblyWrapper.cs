@@ -93,9 +93,10 @@ namespace EventUploader.Core
         /// <returns></returns>
         private T GetCustomAttributeFirst<T>(Assembly asm)
         {
-            // Takes the first attribute of type T. If the assembly has none, indexing the empty
-            // array throws, so the null checks in the constructor never see null.
-            return (T)asm.GetCustomAttributes(typeof(T), false)[0];
+            // Takes the first attribute of type T, or null when the assembly has none, so the
+            // constructor falls back to an empty string.
+            var attrs = asm.GetCustomAttributes(typeof(T), false);
+            return (0 == attrs.Length) ? default(T) : (T)attrs[0];
         }
 
         /// <summary>

@@ -33,7 +33,9 @@ namespace EventUploader.Utils
             { SourceLevels.Verbose, "DEBUG"} ,
             { SourceLevels.Information, "INFO" },
             { SourceLevels.Warning, "WARN"} ,
-            { SourceLevels.Error, "ERROR" }
+            { SourceLevels.Error, "ERROR" },
+            { SourceLevels.Critical, "FATAL" },
+            { SourceLevels.All, "ALL" }
         };
 
         private static readonly ConsoleTraceListener _Console = new ConsoleTraceListener();
@@ -143,22 +145,21 @@ namespace EventUploader.Utils
         }
 
         /// <summary>
-        /// The caller's file, line and member name are filled in by the compiler. The text is used
-        /// as a format string with no arguments, so braces in it make String.Format throw.
+        /// The caller's file, line and member name are filled in by the compiler. The text is passed
+        /// as an argument, so braces in it are written as they are.
         /// </summary>
         public void ErrorDetailed(string str, [CallerMemberName] string methodName = "", [CallerLineNumber] int lineNumber = -1, [CallerFilePath] string fileName = "")
         {
-            print(SourceLevels.Error, String.Format("{0}({1}) {2} {3}",fileName,lineNumber,methodName, str), new object[] { });
+            print(SourceLevels.Error, "{0}", String.Format("{0}({1}) {2} {3}",fileName,lineNumber,methodName, str));
         }
 
         public void Write(Exception ex,
             [CallerMemberName] string methodName = "", [CallerLineNumber] int lineNumber = -1, [CallerFilePath] string fileName = "")
         {
-            // Logged at ExceptionLogLevel, not at a fixed level; the built text is passed as a
-            // format string, so braces in an exception message make String.Format throw.
-            print(ExceptionLogLevel, String.Format("{0}({1}) {2} {3}",
-            fileName, lineNumber, methodName, toMessage(ex)),
-            new object[] { });
+            // Logged at ExceptionLogLevel, not at a fixed level; the built text is passed as an
+            // argument, so braces in an exception message are written as they are.
+            print(ExceptionLogLevel, "{0}", String.Format("{0}({1}) {2} {3}",
+            fileName, lineNumber, methodName, toMessage(ex)));
         }
 
         public void Warn(string format, params object[] args)
@@ -193,10 +194,11 @@ namespace EventUploader.Utils
         private void print(SourceLevels level, string format, params object[] args)
         {
 
-            // SourceLevels values grow as the level gets more verbose (Error < Warning <
-            // Information < Verbose). A message is skipped when its level is above the switch
-            // level. The lookup below throws for levels that have no entry in level_string_dic.
-            if (TraceHandler.Switch.Level < level)
+            // Each SourceLevels value holds the bits of the less verbose ones (Error within Warning
+            // within Information within Verbose; All holds every bit). A message is skipped when
+            // the switch level lacks any of its bits, or when its level is Off. The lookup below
+            // throws for levels that have no entry in level_string_dic.
+            if (SourceLevels.Off == level || (TraceHandler.Switch.Level & level) != level)
             {
                 return;
             }
