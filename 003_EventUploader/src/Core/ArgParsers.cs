@@ -91,7 +91,7 @@ namespace EventUploader.Core
     /// </summary>
     public class ArgParserOfRCount : ArgParserBase
     {
-        public ArgParserOfRCount() : base("--rcount")
+        public ArgParserOfRCount() : base(CommandLineConst.RCOUNT)
         {
 
         }
@@ -131,7 +131,7 @@ namespace EventUploader.Core
     /// </summary>
     public class ArgParserOfRSeconds : ArgParserBase
     {
-        public ArgParserOfRSeconds() : base("--rseconds")
+        public ArgParserOfRSeconds() : base(CommandLineConst.RSECONDS)
         {
 
         }
@@ -169,10 +169,10 @@ namespace EventUploader.Core
     public class ArgParserOfType : ArgParserBase
     {
         private static readonly HashSet<string> TYPE_LIST = new HashSet<string> {
-            "DEL", "REN" , "NONE"
+            CommandLineConst.TYPE_DEL, CommandLineConst.TYPE_REN, CommandLineConst.TYPE_NONE
         };
 
-        public ArgParserOfType() : base("--type")
+        public ArgParserOfType() : base(CommandLineConst.TYPE)
         {
 
         }
@@ -195,7 +195,7 @@ namespace EventUploader.Core
     /// </summary>
     public class ArgParserOfPoolPath : ArgParserBase
     {
-        public ArgParserOfPoolPath() : base("--poolpath")
+        public ArgParserOfPoolPath() : base(CommandLineConst.POOLPATH)
         {
 
         }
@@ -213,7 +213,7 @@ namespace EventUploader.Core
     /// </summary>
     public class ArgParserOfConfigPath : ArgParserBase
     {
-        public ArgParserOfConfigPath() : base("--configpath")
+        public ArgParserOfConfigPath() : base(CommandLineConst.CONFIGPATH)
         {
 
         }
@@ -231,7 +231,7 @@ namespace EventUploader.Core
     /// </summary>
     public class ArgParserOfInfo : ArgParserBase
     {
-        public ArgParserOfInfo() : base("--info")
+        public ArgParserOfInfo() : base(CommandLineConst.INFO)
         {
             IsSingleParameter = true;
         }
@@ -242,7 +242,7 @@ namespace EventUploader.Core
     /// </summary>
     public class ArgParserOfMessageHide : ArgParserBase
     {
-        public ArgParserOfMessageHide() : base("--messagehide")
+        public ArgParserOfMessageHide() : base(CommandLineConst.MESSAGEHIDE)
         {
             IsSingleParameter = true;
         }
@@ -253,7 +253,7 @@ namespace EventUploader.Core
     /// </summary>
     public class ArgParserOfStaging : ArgParserBase
     {
-        public ArgParserOfStaging() : base("--staging")
+        public ArgParserOfStaging() : base(CommandLineConst.STAGING)
         {
             IsSingleParameter = true;
         }

@@ -31,15 +31,15 @@ namespace EventUploader.Core
             var defaults = global::EventUploader.Properties.Settings.Default;
 
             //【起動パラメータ】--poolpath パラメータ
-            ret.EventPoolPath = System.Convert.ToString(this.Parameters["--poolpath"]);
+            ret.EventPoolPath = System.Convert.ToString(this.Parameters[CommandLineConst.POOLPATH]);
             SimpleLog.Instance.Info("イベントプールフォルダのパス: {0}", ret.EventPoolPath);
 
             //【起動パラメータ】--rcount パラメータ
-            if (this.Parameters.ContainsKey("--rcount"))
+            if (this.Parameters.ContainsKey(CommandLineConst.RCOUNT))
             {
                 // Convert.ToInt32 throws FormatException for non-numeric text and
                 // OverflowException outside the int range. A null value gives 0.
-                ret.SendRetryCount = System.Convert.ToInt32(this.Parameters["--rcount"]);
+                ret.SendRetryCount = System.Convert.ToInt32(this.Parameters[CommandLineConst.RCOUNT]);
             }
             else
             {
@@ -48,9 +48,9 @@ namespace EventUploader.Core
             SimpleLog.Instance.Info("リトライ回数: {0}", ret.SendRetryCount);
 
             //【起動パラメータ】--rseconds パラメータ
-            if (this.Parameters.ContainsKey("--rseconds"))
+            if (this.Parameters.ContainsKey(CommandLineConst.RSECONDS))
             {
-                ret.SendRetryInterval = System.Convert.ToInt32(this.Parameters["--rseconds"]);
+                ret.SendRetryInterval = System.Convert.ToInt32(this.Parameters[CommandLineConst.RSECONDS]);
             }
             else
             {
@@ -59,9 +59,9 @@ namespace EventUploader.Core
             SimpleLog.Instance.Info("リトライ間隔: {0}", ret.SendRetryInterval);
 
             //【起動パラメータ】--type パラメータ
-            if (this.Parameters.ContainsKey("--type"))
+            if (this.Parameters.ContainsKey(CommandLineConst.TYPE))
             {
-                ret.ActionType = System.Convert.ToString(this.Parameters["--type"]);
+                ret.ActionType = System.Convert.ToString(this.Parameters[CommandLineConst.TYPE]);
             }
             else
             {
@@ -72,9 +72,9 @@ namespace EventUploader.Core
             //【起動パラメータ】--configpath パラメータ
             //エージェント生成設定ファイルのパスを決定する。
             string agentconfigPath = defaults.DefaultConfigPath;
-            if (this.Parameters.ContainsKey("--configpath"))
+            if (this.Parameters.ContainsKey(CommandLineConst.CONFIGPATH))
             {
-                agentconfigPath = System.Convert.ToString(this.Parameters["--configpath"]);
+                agentconfigPath = System.Convert.ToString(this.Parameters[CommandLineConst.CONFIGPATH]);
             }
             SimpleLog.Instance.Info("エージェント生成設定ファイルパス: {0}", agentconfigPath);
 
@@ -87,11 +87,10 @@ namespace EventUploader.Core
             //【起動パラメータ】uploaderConfigPath パラメータ
             //アップローダ独自設定ファイルのパスを決定する。
             string uploaderConfigPath = defaults.DefaultUploaderConfigPath;
-            // This key has no leading dashes, matching TestingConst.UPLOADERCONFIGPATH rather than
-            // the CommandLineConst options.
-            if (this.Parameters.ContainsKey("uploaderConfigPath"))
+            // This key has no leading dashes, unlike the CommandLineConst options.
+            if (this.Parameters.ContainsKey(TestingConst.UPLOADERCONFIGPATH))
             {
-                uploaderConfigPath = System.Convert.ToString(this.Parameters["uploaderConfigPath"]);
+                uploaderConfigPath = System.Convert.ToString(this.Parameters[TestingConst.UPLOADERCONFIGPATH]);
             }
             SimpleLog.Instance.Info("アップローダー独自設定ファイルパス: {0}", uploaderConfigPath);
 
