@@ -168,7 +168,6 @@ namespace EventUploader.Config
                 // because only the Raw fields are written to the XML.
                 this.IotHubHostRaw = Base64ReaderWriter.Encode(this.IotHubHost);
                 this.SasRaw = Base64ReaderWriter.Encode(this.Sas);
-                this.AuthHostRaw = this.AuthHostRaw;
 
                 // File.Create truncates any existing file at this path.
                 using (FileStream stream = File.Create(filename))
@@ -202,13 +201,12 @@ namespace EventUploader.Config
         /// </summary>
         public override string ToString()
         {
-            string msg = $@"
+            return $@"
     -----------------------------------
     JSONファイル送信用URI     ：[{this.IotHubHost}]
     SAS                     ：[{this.Sas}]
     SASキー発行URL(テスト用)  ：[{this.AuthHost}]
     -----------------------------------";
-            return msg;
         }
     }
 }

@@ -107,8 +107,7 @@ namespace EventUploader.Core
         private string ToVersionStr(Version version)
         {
             StringBuilder sb = new StringBuilder();
-            var minor = version.Minor.ToString();
-            sb.Append(version.Major).Append(".").Append(minor);
+            sb.Append(version.Major).Append(".").Append(version.Minor);
             return sb.ToString();
         }
 

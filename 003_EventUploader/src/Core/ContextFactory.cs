@@ -115,9 +115,7 @@ namespace EventUploader.Core
             {
                 // When the file is absent, an empty config is used whose Filename is the path
                 // looked up, so a later Save() writes to that path.
-                var tmp = new UploaderConfig();
-                tmp.Filename = uploaderConfigPath;
-                ret.UploaderConfig = tmp;
+                ret.UploaderConfig = new UploaderConfig { Filename = uploaderConfigPath };
                 SimpleLog.Instance.Info("アップローダー独自設定ファイルが存在しないため、ロードをスキップします。");
             }
 

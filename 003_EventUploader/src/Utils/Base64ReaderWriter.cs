@@ -15,7 +15,6 @@ namespace EventUploader.Utils
         /// </summary>
         public static String ReadAll(String filename)
         {
-            string ret = string.Empty;
             if (String.IsNullOrEmpty(filename))
             {
                 throw new ArgumentNullException();
@@ -60,7 +59,6 @@ namespace EventUploader.Utils
 
         public static String Encode(byte[] bytes)
         {
-            string ret = string.Empty;
             return Convert.ToBase64String(bytes);
         }
 

@@ -14,7 +14,6 @@ namespace EventUploader.Utils
         /// </summary>
         public static string GenerateHash256(string s)
         {
-            string hash = string.Empty;
             byte[] bytes = Encoding.UTF8.GetBytes(s);
             return BitConverter.ToString(_DefaultSHA256Provider.ComputeHash(bytes)).Replace("-", "").ToLower();
         }

@@ -67,11 +67,10 @@ namespace EventUploader.Utils
         public JsonMessageBuilder(string filename)
         {
             Filename = filename;
-            var asmWrapper = AssemblyWrapper.Instance;
             ProgramName = PROGRAM_NAME;
             // Version comes from the shared AssemblyWrapper as "major.minor" only, so builds
             // differing only in build or revision give the same upld_ver.
-            Version = asmWrapper.Version;
+            Version = AssemblyWrapper.Instance.Version;
         }
 
         /// <summary>
@@ -81,7 +80,6 @@ namespace EventUploader.Utils
         /// </summary>
         public string ToJsonMessage()
         {
-            string ret = string.Empty;
             string result = string.Empty;
             try
             {

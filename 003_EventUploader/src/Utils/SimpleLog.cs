@@ -182,7 +182,7 @@ namespace EventUploader.Utils
             }
 
             return string.Format("\n({0}) {1}\n{2}\n{3}\n{4}",
-                ex.GetType().FullName, ex.Message, ex.Source, ex.StackTrace, format); ;
+                ex.GetType().FullName, ex.Message, ex.Source, ex.StackTrace, format);
         }
 
         /// <summary>
