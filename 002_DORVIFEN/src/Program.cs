@@ -10,7 +10,7 @@ namespace DORVIFEN
         const int EC_OPTION_ERR = 10;
         const int EC_ZIPFILE_OPEN_ERR = 20;
         const int EC_FILE_DEL_ERR = 30;
-        const int EC_UNZIP_ARGUMNET_ERR = 40;
+        const int EC_UNZIP_ARGUMENT_ERR = 40;
         const int EC_FILE_ACCESS_ERR = 50;
 
         static int Main(string[] args)
@@ -109,7 +109,7 @@ namespace DORVIFEN
                     {
                         // Any other exception, such as a bad path argument or an existing file,
                         // falls through to this code.
-                        errorLevel = EC_UNZIP_ARGUMNET_ERR;
+                        errorLevel = EC_UNZIP_ARGUMENT_ERR;
                     }
                 }
             }

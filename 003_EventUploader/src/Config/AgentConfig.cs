@@ -11,7 +11,7 @@ using EventUploader.Const;
 namespace EventUploader.Config
 {
     /// <summary>
-    /// エージェント生成設定クロアス
+    /// エージェント生成設定クラス
     /// <remarks>DataContractアトリビュートでJSON委譲クラスとしてマーキング</remarks>
     /// </summary>
     [DataContract]

@@ -20,23 +20,23 @@ namespace EventUploader.Core
         {
             Dictionary<string, object> dic = new Dictionary<string, object>();
 
-            var validatedArgs = ArgParserHolder.Instance.ValidatorMap;
+            var validatorMap = ArgParserHolder.Instance.ValidatorMap;
             int length = args.Length;
             for (int i = 0; i < length; i++)
             {
                 // Surrounding double quotes are removed. Names are matched case-insensitively, but
                 // the key added to the dictionary keeps the casing the user typed.
                 var paramName = args[i].Trim(new[] { '"' });
-                if (!validatedArgs.ContainsKey(paramName.ToLower()))
+                if (!validatorMap.ContainsKey(paramName.ToLower()))
                 {
                     // Tokens that are not known options are skipped, so stray values are ignored
                     // instead of failing.
                     continue;
                 }
 
-                var argv = validatedArgs[paramName.ToLower()];
+                var parser = validatorMap[paramName.ToLower()];
 
-                if (argv.IsSingleParameter)
+                if (parser.IsSingleParameter)
                 {
                     dic.Add(paramName, string.Empty);
                     continue;
@@ -50,11 +50,11 @@ namespace EventUploader.Core
                     value = args[i].Trim(new[] { '"' });
                 }
 
-                if (!argv.Validate(value))
+                if (!parser.Validate(value))
                 {
                     // The exit code comes from the validator that rejected the value; it is set as
                     // a side effect of Validate.
-                    throw new CommandLineException(argv.ExitCode);
+                    throw new CommandLineException(parser.ExitCode);
                 }
 
                 // Dictionary.Add throws ArgumentException when the same option is given twice with

@@ -7,7 +7,7 @@ namespace EventUploader.Utils
         /// </summary>
         public const string LogDateTimeFormat = "yyyy/MM/dd HH:mm:ss.fff";
 
-        public const string YyyyMmSs24hhMmSsSss = "yyyyMMddHHmmssfff";
+        public const string YyyyMmDd24hhMmSsSss = "yyyyMMddHHmmssfff";
 
     }
 }
